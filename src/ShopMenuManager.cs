@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ShopMenuManager: MonoBehaviour {
+	void OnEnable() {
+		if (!MultiplayerSocial.instance.isView()) {
+			SecurePrefs.instance.disableUpload ();
+			if (UnityEngine.Random.Range (0, 10) > 7 && Stars.instance.rank >= 1 && SecurePrefs.instance.getInt ("ShopMenuHint") == 0) {
+				SecurePrefs.instance.set ("ShopMenuHint", 1);
+				MsgGoManager.show (TextLang.get ("shop_buy_hint"), 2, 6, 1f);
+			}
+			SecurePrefs.instance.enableUpload ();
+		}
+	}
+}

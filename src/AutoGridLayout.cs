@@ -23,11 +23,12 @@ public class AutoGridLayout : MonoBehaviour {
         // The columns that fit are cells across the width minus side padding; for example, 1000
         // minus 40 with 300-wide cells gives n = 3.
         float w = r.rect.width - space * 2;
-        n = (int)(w / g.cellSize.x);
+        // There is one column at least, even with less room than one cell.
+        n = Mathf.Max(1, (int)(w / g.cellSize.x));
 
         // The leftover width is shared among the gaps so the columns fill the row: 960 minus 900,
-        // over 2 gaps, is 30. With a single column the divisor is zero.
-        g.spacing = new Vector2((w - n * g.cellSize.x) / (n - 1), g.spacing.y);
+        // over 2 gaps, is 30. A single column has no gap to share it.
+        g.spacing = new Vector2(n > 1 ? (w - n * g.cellSize.x) / (n - 1) : 0, g.spacing.y);
     }
 
     void Update() {

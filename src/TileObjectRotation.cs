@@ -152,6 +152,8 @@ public class TileObjectRotation : MonoBehaviour {
 		List<Renderer> sprites = getSprites();
 		foreach (Renderer s in sprites) {
 			if (s is SpriteRenderer) {
+				TileObjectSprite file = s.GetComponent<TileObjectSprite>();
+				if (file != null && file.lockMaterial) continue;
 				Color c = ((SpriteRenderer)s).color;
 				c.a = a;
 				((SpriteRenderer)s).color = c;
@@ -165,6 +167,8 @@ public class TileObjectRotation : MonoBehaviour {
 		if (colorSprites.Length > 0) {
 			foreach (Renderer s in colorSprites) {
 				if (s is SpriteRenderer) {
+					TileObjectSprite file = s.GetComponent<TileObjectSprite>();
+					if (file != null && file.lockMaterial) continue;
 					((SpriteRenderer)s).color = c;
 				}
 			}
@@ -172,6 +176,8 @@ public class TileObjectRotation : MonoBehaviour {
 			List<Renderer> sprites = getSprites();
 			foreach (Renderer s in sprites) {
 				if (s is SpriteRenderer) {
+					TileObjectSprite file = s.GetComponent<TileObjectSprite>();
+					if (file != null && file.lockMaterial) continue;
 					((SpriteRenderer)s).color = c;
 				}
 			}

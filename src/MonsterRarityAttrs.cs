@@ -1,0 +1,6 @@
+using System;
+
+[Serializable]
+public class MonsterRarityAttrs {
+    public int value;
+}

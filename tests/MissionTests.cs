@@ -138,6 +138,7 @@ public class MissionTests : Scene {
     [Fact]
     public void CompletingAValidMissionPaysItsRewardAndMovesOn() {
         Build();
+        Msg();
         Add<SocialController>();
         Add<ShopController>();
         Frames(1);

@@ -16,6 +16,19 @@ public class SharedTests : Scene {
         Assert.Equal("Coming soon!", msg.text.text);
     }
 
+    [Fact]
+    public void PrefsSetWhileUploadIsOffAreStoredOnlyOnceItIsBackOn() {
+        SecurePrefs.instance.disableUpload();
+        SecurePrefs.instance.set("Gems", 5);
+        Assert.Equal(5, SecurePrefs.instance.getInt("Gems"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Gems", 0));
+        SecurePrefs.instance.enableUpload();
+        SecurePrefs.instance.set("Money", 7.5f);
+        Restart();
+        Assert.Equal(5, SecurePrefs.instance.getInt("Gems"));
+        Assert.Equal(7.5f, SecurePrefs.instance.getFloat("Money", 0));
+    }
+
     Sounds NewSounds() {
         Sounds sounds = Add<Sounds>();
         sounds.musicMixer = new AudioMixer();

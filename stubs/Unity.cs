@@ -397,7 +397,7 @@ namespace UnityEngine {
             get {
                 if (values == null) {
                     values = new Dictionary<string, string>();
-                    if (File.Exists(file)) foreach (string line in File.ReadAllLines(file)) values[line.Split('\t')[0]] = line.Split('\t')[1];
+                    if (File.Exists(file)) foreach (string[] kv in File.ReadAllLines(file).Select(line => line.Split('\t'))) values[kv[0]] = kv[1];
                 }
                 return values;
             }

@@ -133,6 +133,9 @@ public class DragDropObject : BaseItem, IBeginDragHandler, IDragHandler, IEndDra
         controlImage = Instantiate(baseImage).GetComponent<Image>();
         controlImage.transform.SetParent(controlBase.transform, false);
         controlImage.transform.position = baseImage.transform.position;
+        if (material != null) {
+            Destroy(material);
+        }
         material = new Material(Shader.Find("UI/Default Outline"));
         controlImage.material = material;
         dragOffset = eventData.position - (Vector2)controlImage.transform.position;

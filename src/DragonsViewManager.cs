@@ -17,7 +17,7 @@ public class DragonsViewManager : MonoBehaviour {
 
 	void Update () {
         // When MultiplayerSocial reports a view, the dragon controls are hidden and the main
-        // buttons are kept showing.
+        // buttons are kept showing; the cache is cleared so the views are reapplied after it.
         if (MultiplayerSocial.instance.isView()) {
             if (showButton.activeSelf) {
                 showButton.SetActive(false);
@@ -31,6 +31,7 @@ public class DragonsViewManager : MonoBehaviour {
             if (!buttonsView.activeSelf) {
                 buttonsView.SetActive(true);
             }
+            lastMode = -1;
             return;
         }
 

@@ -72,13 +72,19 @@ public class StockManager : SaveLoad {
 				i = UnityEngine.Random.Range (0, MonsterAttrs.attrs.monstersAttrs.Length);
 			}
 			int j = UnityEngine.Random.Range (0, MonsterAttrs.attrs.monstersAttrs.Length);
+			int count = 0;
 			while(j == i || MonsterAttrs.attrs.monstersAttrs [j].fixedPrice || MonsterAttrs.attrs.monstersAttrs [j].rarity != MonsterAttrs.attrs.monstersAttrs [i].rarity) {
+				if (count++ >= 25) {
+					break;
+				}
 				j = UnityEngine.Random.Range (0, MonsterAttrs.attrs.monstersAttrs.Length);
 			}
-			var = getVar (j, i, var);
-			multValue [i] -= var;
-			multValue [j] += var;
-			change = true;
+			if (count < 25) {
+				var = getVar (j, i, var);
+				multValue [i] -= var;
+				multValue [j] += var;
+				change = true;
+			}
 		}
 	}
 

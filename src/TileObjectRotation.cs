@@ -226,8 +226,8 @@ public class TileObjectRotation : MonoBehaviour {
 
     //Indica se os sprites foram carregados
     public bool loaded() {
-        // An inactive object counts as loaded, because Update never runs while it is inactive and
-        // it would otherwise block forever.
-        return isLoaded || !gameObject.activeSelf;
+        // An object inactive in the hierarchy counts as loaded, because Update never runs while it
+        // is inactive and it would otherwise block forever.
+        return isLoaded || !gameObject.activeInHierarchy;
     }
 }

@@ -80,6 +80,9 @@ public class ItemTests : Scene {
         item.OnEndDrag(At(Tile(1, 1)));
         TileObjectRotation placed = map.GetComponentInChildren<TileObjectRotation>();
         Assert.False(placed.loaded());
+        placed.transform.parent.gameObject.SetActive(false);
+        Assert.True(placed.loaded());
+        placed.transform.parent.gameObject.SetActive(true);
         Frames(1);
         Assert.True(placed.loaded());
         SpriteRenderer placedSprite = placed.GetComponent<SpriteRenderer>();
@@ -165,6 +168,9 @@ public class ItemTests : Scene {
         MultiplayerSocial.instance.view = true;
         manager.show();
         AssertShown(false, false, false, true);
+        manager.hide();
+        MultiplayerSocial.instance.view = false;
+        AssertShown(true, false, false, true);
     }
 
     [Fact]

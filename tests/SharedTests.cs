@@ -155,8 +155,11 @@ public class SharedTests : Scene {
         Assert.Equal(150, monsters[2].value);
 
         Restart();
-        monsters = Market(1000);
+        monsters = Market(0.1f);
         Assert.Equal(new[] { 100, 120, 150, 400, 500 }.Select((v, i) => Mathf.FloorToInt(v * mult[i])), monsters.Select(m => m.value));
+        monsters[4].fixedPrice = true;
+        Frames(20);
+        Assert.Equal(Mathf.FloorToInt(400 * mult[3]), monsters[3].value);
     }
 
     [Fact]

@@ -89,9 +89,9 @@ public class TileObjectRotation : MonoBehaviour {
         List<Renderer> sprites = getSprites();
         int localZ = 0;
         foreach (Renderer r in sprites) {
-            TileObjectSprite file = r.GetComponent<TileObjectSprite>();
+            TileObjectSprite tileSprite = r.GetComponent<TileObjectSprite>();
             // Sprites with lockOrder keep their editor order and do not consume a localZ slot.
-            if (file != null && file.lockOrder) continue;
+            if (tileSprite != null && tileSprite.lockOrder) continue;
 
             r.sortingLayerID = baseLayer;
             // Each layer reserves maxSprites orders; with offset 100, layer 4 and maxSprites 3 the
@@ -152,8 +152,8 @@ public class TileObjectRotation : MonoBehaviour {
 		List<Renderer> sprites = getSprites();
 		foreach (Renderer s in sprites) {
 			if (s is SpriteRenderer) {
-				TileObjectSprite file = s.GetComponent<TileObjectSprite>();
-				if (file != null && file.lockMaterial) continue;
+				TileObjectSprite tileSprite = s.GetComponent<TileObjectSprite>();
+				if (tileSprite != null && tileSprite.lockMaterial) continue;
 				Color c = ((SpriteRenderer)s).color;
 				c.a = a;
 				((SpriteRenderer)s).color = c;
@@ -167,8 +167,8 @@ public class TileObjectRotation : MonoBehaviour {
 		if (colorSprites.Length > 0) {
 			foreach (Renderer s in colorSprites) {
 				if (s is SpriteRenderer) {
-					TileObjectSprite file = s.GetComponent<TileObjectSprite>();
-					if (file != null && file.lockMaterial) continue;
+					TileObjectSprite tileSprite = s.GetComponent<TileObjectSprite>();
+					if (tileSprite != null && tileSprite.lockMaterial) continue;
 					((SpriteRenderer)s).color = c;
 				}
 			}
@@ -176,8 +176,8 @@ public class TileObjectRotation : MonoBehaviour {
 			List<Renderer> sprites = getSprites();
 			foreach (Renderer s in sprites) {
 				if (s is SpriteRenderer) {
-					TileObjectSprite file = s.GetComponent<TileObjectSprite>();
-					if (file != null && file.lockMaterial) continue;
+					TileObjectSprite tileSprite = s.GetComponent<TileObjectSprite>();
+					if (tileSprite != null && tileSprite.lockMaterial) continue;
 					((SpriteRenderer)s).color = c;
 				}
 			}
@@ -189,8 +189,8 @@ public class TileObjectRotation : MonoBehaviour {
         List<Renderer> sprites = getSprites();
         foreach (Renderer s in sprites) {
             if (s is SpriteRenderer) {
-                TileObjectSprite file = s.GetComponent<TileObjectSprite>();
-                if (file != null && file.lockMaterial) continue;
+                TileObjectSprite tileSprite = s.GetComponent<TileObjectSprite>();
+                if (tileSprite != null && tileSprite.lockMaterial) continue;
                 // Using .material creates a per-renderer instance, so the tint does not leak to
                 // other objects that share the material.
                 s.material.SetColor("_OverColor", c);
@@ -203,8 +203,8 @@ public class TileObjectRotation : MonoBehaviour {
 		List<Renderer> sprites = getSprites();
 		foreach (Renderer s in sprites) {
 			if (s is SpriteRenderer) {
-                TileObjectSprite file = s.GetComponent<TileObjectSprite>();
-                if (file != null && file.lockMaterial) continue;
+                TileObjectSprite tileSprite = s.GetComponent<TileObjectSprite>();
+                if (tileSprite != null && tileSprite.lockMaterial) continue;
 				s.material.SetFloat("_BorderSize", size);
 			}
 		}
@@ -217,8 +217,8 @@ public class TileObjectRotation : MonoBehaviour {
 		List<Renderer> sprites = getSprites();
 		foreach (Renderer s in sprites) {
 			if (s is SpriteRenderer) {
-                TileObjectSprite file = s.GetComponent<TileObjectSprite>();
-                if (file != null && file.lockMaterial) continue;
+                TileObjectSprite tileSprite = s.GetComponent<TileObjectSprite>();
+                if (tileSprite != null && tileSprite.lockMaterial) continue;
 				s.material = m;
 			}
 		}

@@ -143,14 +143,14 @@ public class DialogNPC : MonoBehaviour {
     public void refuse() {
         Analytics.LogEvent("Missions", "Refuse, NPC " + (npc + 1) + ", mission=" + (Globals.npcs.npcs[npc].actualMission + 1), 1);
         // Refusing leaves accept unchanged and only swaps in another mission.
-        Globals.npcs.anotheMission(npc);
+        Globals.npcs.anotherMission(npc);
         hide();
     }
 
     public void giveUp() {
         Analytics.LogEvent("Missions", "Give up, NPC " + (npc + 1) + ", mission=" + (Globals.npcs.npcs[npc].actualMission + 1), 1);
         Globals.npcs.npcs[npc].accept = false;
-        Globals.npcs.anotheMission(npc);
+        Globals.npcs.anotherMission(npc);
         hide();
     }
 

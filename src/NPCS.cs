@@ -35,13 +35,13 @@ namespace NauticalLife {
         public void process(int i) {
             getMission(i).reward.process();
             npcs[i].accept = false;
-            anotheMission(i);
+            anotherMission(i);
         }
 
         /// <summary>
         /// Moves the NPC on to its next mission, and after the last to the first.
         /// </summary>
-        public void anotheMission(int i) {
+        public void anotherMission(int i) {
             npcs[i].actualMission = (npcs[i].actualMission + 1) % npcs[i].missions.Length;
         }
     }

@@ -170,12 +170,12 @@ public class MissionTests : Scene {
         Assert.True(Globals.npcs.valid(0));
         monsters[0].quantity = 4;
         Assert.False(Globals.npcs.valid(0));
-        Globals.npcs.anotheMission(0);
+        Globals.npcs.anotherMission(0);
         monsters[1].maxSize = 2.4f;
         Assert.False(Globals.npcs.valid(0));
         monsters[1].maxSize = 2.5f;
         Assert.True(Globals.npcs.valid(0));
-        Globals.npcs.anotheMission(0);
+        Globals.npcs.anotherMission(0);
         Assert.False(Globals.npcs.valid(0));
         monsters[2].quantity = 1;
         Assert.True(Globals.npcs.valid(0));

@@ -76,8 +76,7 @@ public class DragDropObject : BaseItem, IBeginDragHandler, IDragHandler, IEndDra
 
         TileObject t = item.o.GetComponent<TileObject>();
 
-        Vector2 originPosOffset = Vector2.zero;
-        originPosOffset = (Vector2)(t.getOriginPos() - t.rotations[0].o.GetComponentInChildren<SpriteRenderer>().transform.position) * baseImage.sprite.pixelsPerUnit;
+        Vector2 originPosOffset = (Vector2)(t.getOriginPos() - t.rotations[0].o.GetComponentInChildren<SpriteRenderer>().transform.position) * baseImage.sprite.pixelsPerUnit;
         Vector2 originCenterOffset = baseImage.sprite.pivot - baseImage.sprite.rect.size * 0.5f;
 
         // originOffset is the offset from the icon centre to the tile origin, as a fraction of the
@@ -101,7 +100,7 @@ public class DragDropObject : BaseItem, IBeginDragHandler, IDragHandler, IEndDra
 
         if (material != null) {
             // The outline eases a tenth of the way toward its target width on each fixed step.
-            bz += (borderSize - bz) / (10);
+            bz += (borderSize - bz) / 10;
             material.SetFloat("_BorderSize", bz);
         }
     }
@@ -130,7 +129,7 @@ public class DragDropObject : BaseItem, IBeginDragHandler, IDragHandler, IEndDra
     public void OnBeginDrag(PointerEventData eventData) {
         // A copy is dragged while the slot image is hidden; ImageDynamicLoad is taken off the copy
         // so it keeps its current sprite.
-        controlImage = Instantiate(baseImage).GetComponent<Image>();
+        controlImage = Instantiate(baseImage);
         controlImage.transform.SetParent(controlBase.transform, false);
         controlImage.transform.position = baseImage.transform.position;
         if (material != null) {

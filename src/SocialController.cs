@@ -149,8 +149,7 @@ public class SocialController : MonoBehaviour
 	}
 
 	void ReportScore(int id) {
-		string leaderboard = string.Empty;
-		leaderboard = leaderboardIdAndroid[id];
+		string leaderboard = leaderboardIdAndroid[id];
 		Social.ReportScore (scores[id], leaderboard, (bool success) => {
 			if (success) {
 				Debug.Log ("Score reported successfully.");
@@ -181,8 +180,7 @@ public class SocialController : MonoBehaviour
 	}
 
 	void reportAchievement(int id) {
-		string achievement = string.Empty;
-		achievement = achievementsGoogle [id];
+		string achievement = achievementsGoogle [id];
 		Social.ReportProgress (achievement, 100, (bool success) => {
 			if (success) {
 				Debug.Log ("Achievment reported successfully.");
